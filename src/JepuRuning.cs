@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using EduUtils.Common;
 using EduUtils.Events;
 using EduUtils.Events.EventComponents;
@@ -11,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using TMPro;
 
 /// <summary>
 /// Runner level: the character moves right at a fixed speed, jumps on any click or Space, stops at

@@ -1,0 +1,8 @@
+using EduUtils.Visual;
+
+namespace EduUtils.Events.EventComponents
+{
+    public class SequenceMouseEvent : GenericMouseEvent<ObjectSequence>
+    {
+    }
+}
