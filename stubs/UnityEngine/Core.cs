@@ -196,6 +196,11 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        public void SendMessage(string methodName)
+        {
+            Engine.message(this, methodName);
+        }
+
         public static GameObject Find(string name)
         {
             return Engine.objects.Find(g => g.name == name && g.activeInHierarchy);

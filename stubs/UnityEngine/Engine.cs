@@ -50,17 +50,17 @@ namespace UnityEngine
                 if (isOn(c) && !c.started)
                 {
                     c.started = true;
-                    send(c, "Start");
+                    send(c, "Start", null);
                 }
             }
             Physics2D.step(frameTime);
-            running.ForEach(c => { if (isOn(c)) send(c, "Update"); });
+            running.ForEach(c => { if (isOn(c)) send(c, "Update", null); });
             List<KeyValuePair<double, Action>> due = invokes.FindAll(i => i.Key <= time + 1e-6);
             invokes.RemoveAll(i => i.Key <= time + 1e-6);
             due.Sort((a, b) => a.Key.CompareTo(b.Key));
             due.ForEach(i => i.Value());
             DG.Tweening.DOTween.step(frameTime);
-            running.ForEach(c => { if (isOn(c)) send(c, "LateUpdate"); });
+            running.ForEach(c => { if (isOn(c)) send(c, "LateUpdate", null); });
             Input.clear();
             if (sceneToLoad != null)
             {
@@ -89,11 +89,11 @@ namespace UnityEngine
             if (!c.awoken)
             {
                 c.awoken = true;
-                send(c, "Awake");
+                send(c, "Awake", null);
             }
             if (!(c is Behaviour) || ((Behaviour)c).enabled)
             {
-                send(c, "OnEnable");
+                send(c, "OnEnable", null);
             }
         }
 
@@ -121,27 +121,33 @@ namespace UnityEngine
                     if (c.live)
                     {
                         c.live = false;
-                        send(c, "OnDisable");
+                        send(c, "OnDisable", null);
                     }
                 }
             }
         }
 
         // Sends a message to every component of the object that has that method.
-        internal static void message(GameObject g, string name, object arg)
+        internal static void message(GameObject g, string name, params object[] args)
         {
             foreach (Component c in g.components.ToArray())
             {
-                send(c, name, arg);
+                send(c, name, args);
             }
         }
 
-        private static void send(Component c, string name, params object[] args)
+        // Takes the object out of the scene: an asset that only Instantiate copies into it.
+        public static void MakePrefab(GameObject g)
+        {
+            g.subtree().ForEach(part => objects.Remove(part));
+        }
+
+        private static void send(Component c, string name, object[] args)
         {
             MethodInfo m = find(c.GetType(), name);
             if (m != null && !c.destroyed)
             {
-                m.Invoke(c, args.Length == 0 ? null : args);
+                m.Invoke(c, args == null || args.Length == 0 ? null : args);
             }
         }
 
