@@ -141,9 +141,9 @@ public static class Host
                 path = p.name + "/" + path;
             }
             string line = path + " " + g.transform.position;
-            if (g.transform.localScale.x == 0)
+            if (g.transform.localScale.x != 1)
             {
-                line += " hidden";
+                line += " scale " + g.transform.localScale.x;
             }
             if (g.GetComponent<SpriteRenderer>() != null)
             {

@@ -99,11 +99,6 @@ namespace UnityEngine
         {
             positions = (Vector3[])points.Clone();
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
-        }
     }
 
     // Orthographic, on a screen of 800 x 600 pixels.
