@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class FishiesScene
 {
-    public static readonly string[] animals = { "fish", "crab", "turtle", "octopus" };
+    private static readonly string[] animals = { "fish", "crab", "turtle", "octopus" };
 
     public static void Build()
     {

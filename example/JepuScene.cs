@@ -7,9 +7,9 @@ using UnityEngine;
 /// </summary>
 public static class JepuScene
 {
-    public static readonly string[] items = { "apple", "ball", "car", "dog", "egg", "fish", "hat", "kite", "lamp", "moon", "nut", "owl", "pig", "sun" };
-    public static readonly float[] eggX = { 35, 70, 110, 140, 180, 230 };
-    public static readonly float[] groundEdges = { -5, 24, 27, 124, 127, 285 };
+    private static readonly string[] items = { "apple", "ball", "car", "dog", "egg", "fish", "hat", "kite", "lamp", "moon", "nut", "owl", "pig", "sun" };
+    private static readonly float[] eggX = { 35, 70, 110, 140, 180, 230 };
+    private static readonly float[] groundEdges = { -5, 24, 27, 124, 127, 285 };
     private static readonly float[] eggY = { -0.8821608f, -0.8821602f, -0.8821602f, -3.208706f, 0.4078398f, -3.208706f };
     private static readonly float[] flagX = { 0, 50, 100, 160, 210 };
     private static readonly string[] eggColors = { "white", "red", "orange", "yellow", "green", "blue", "purple", "pink" };

@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public static class MagicLampScene
 {
-    public static readonly string[] lvl1Kinds = { "lamp", "cup", "coin", "jewel" };
-    public static readonly string[] lvl2Kinds = { "vase", "bottle", "pot" };
+    private static readonly string[] lvl1Kinds = { "lamp", "cup", "coin", "jewel" };
+    private static readonly string[] lvl2Kinds = { "vase", "bottle", "pot" };
     public static readonly string[] colors = { "brown", "red", "pink", "yellow", "blue", "green" };
 
     public static void Build()
