@@ -32,8 +32,7 @@ public class FishiesLevelManager : MonoBehaviour
     {
         get
         {
-            // Only valid while levelIndex < types.Length; after the end, button handlers would
-            // throw here.
+            // Only valid while levelIndex < types.Length, so the button handlers check that first.
             return types[levelIndex];
         }
     }
@@ -176,7 +175,7 @@ public class FishiesLevelManager : MonoBehaviour
     {
         if (type == MouseEventType.CLICK)
         {
-            if (currentLevelType == LevelType.FUN)
+            if (levelIndex < types.Length && currentLevelType == LevelType.FUN)
             {
                 currentFunLevel.Pause();
                 stopButton.SetActive(false);
@@ -190,7 +189,7 @@ public class FishiesLevelManager : MonoBehaviour
         if(type == MouseEventType.CLICK)
         {
             // canClick is false once the game has ended, blocking restart.
-            if(currentLevelType == LevelType.FUN && canClick == true)
+            if(levelIndex < types.Length && currentLevelType == LevelType.FUN && canClick == true)
             {
                 this.renderLevel();
             }
@@ -202,7 +201,7 @@ public class FishiesLevelManager : MonoBehaviour
     {
         if(type == MouseEventType.CLICK)
         {
-            if(currentLevelType == LevelType.FUN)
+            if(levelIndex < types.Length && currentLevelType == LevelType.FUN)
             {
                 currentFunLevel.Play();
                 stopButton.SetActive(true);

@@ -167,8 +167,11 @@ public class LineDragger : MonoBehaviour
         }
 
         animal.CurrentChild.GetComponent<Animator>().Play("idle");
-        // Throws if Pause comes before the first Play, since pathTween is still null.
-        this.pathTween.Pause();
+        // pathTween is null before the first Play and once the path is done.
+        if (this.pathTween != null)
+        {
+            this.pathTween.Pause();
+        }
         #endregion
     }
 

@@ -64,6 +64,12 @@ public class FishiesTests : Player
         Assert.Equal(0f, GameObject.Find("handle2").transform.position.y);
         playPath(-3);
         Assert.Equal(2, Count("level finish bad"));
+        // The straight path misses the starfish; stop is still shown until the retry comes.
+        Do("click play");
+        Do("wait 8.5");
+        Do("click stop");
+        Assert.Equal(3, Count("level finish bad"));
+        Do("wait 1");
 
         Do("drag handle2 0 3");
         Do("click play");
