@@ -64,14 +64,14 @@ public class BooringLevel : MonoBehaviour
 
         animalSounds = sManager.addSounds(animalS, "VOICE").ToArray();
 
-        replayBtn.GetOrAddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(this.soundReplay);
+        replayBtn.GetOrAddComponent<MouseEventSystem>().MouseEvent += this.soundReplay;
 
         mouseEventComponents = new SequenceMouseEvent[cards.Length];
         for (int i = 0; i < cards.Length; ++i)
         {
             SequenceMouseEvent mouseEvents = cards[i].gameObject.GetOrAddComponent<SequenceMouseEvent>();
             mouseEventComponents[i] = mouseEvents;
-            mouseEvents.MouseEvent += new GenericMouseEvent<ObjectSequence>.MouseDelegate(this.cardClick);
+            mouseEvents.MouseEvent += this.cardClick;
         }
 
         started = true;

@@ -66,11 +66,11 @@ public class FishiesLevelManager : MonoBehaviour
         sManager.getLayerByName("BACKGROUND").Volume = 0.126f;
         sManager.Play(bgClip).loop = true;
 
-        playButton.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<UnityEngine.GameObject>.MouseDelegate(this.playButonClick);
+        playButton.AddComponent<MouseEventSystem>().MouseEvent += this.playButonClick;
 
-        restartButton.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<UnityEngine.GameObject>.MouseDelegate(this.restartButtonClick);
+        restartButton.AddComponent<MouseEventSystem>().MouseEvent += this.restartButtonClick;
 
-        stopButton.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<UnityEngine.GameObject>.MouseDelegate(this.stopButtonClick);
+        stopButton.AddComponent<MouseEventSystem>().MouseEvent += this.stopButtonClick;
 
         booringLevel.CardClick += BooringLevel_CardClick;
 

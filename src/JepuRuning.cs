@@ -105,7 +105,7 @@ public class JepuRuning : MonoBehaviour
             itemSounds[j] = sManager.addSound(itemS[j], "VOICE");
         }
 
-        soundReplay.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(this.replaySound);
+        soundReplay.AddComponent<MouseEventSystem>().MouseEvent += this.replaySound;
         allAnsGr.Add(ansGr0);
         allAnsGr.Add(ansGr1);
         allAnsGr.Add(ansGr2);
@@ -118,7 +118,7 @@ public class JepuRuning : MonoBehaviour
             {
                 // Answer cards start hidden at zero scale and are popped in by putQ.
                 allAnsGr[i][k].transform.localScale = new Vector3(0, 0, 0);
-                allAnsGr[i][k].AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(this.checkItem);
+                allAnsGr[i][k].AddComponent<MouseEventSystem>().MouseEvent += this.checkItem;
             }
             // Each egg gets a random colour child; the loop runs over the six answer groups, so it
             // also colours six eggs.

@@ -43,10 +43,10 @@ public class LineDragger : MonoBehaviour
         sManager = SoundManager.getInstance();
         goodFXClip = sManager.addSound(goodFX, "SFX");
         badFXClip = sManager.addSound(badFX, "SFX");
-        animal.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += new ColliderEventSystem.ColliderDelegate(this.animalCollision);
+        animal.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += this.animalCollision;
         foreach (Transform tr in creator.IntermediateObject)
         {
-            tr.gameObject.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(this.dragableMouseDown);
+            tr.gameObject.AddComponent<MouseEventSystem>().MouseEvent += this.dragableMouseDown;
         }
         #endregion
     }
@@ -148,7 +148,7 @@ public class LineDragger : MonoBehaviour
             animal.transform.position = this.creator.startObject.position;
             // 8-second linear CatmullRom path in 2D, facing along its direction; doneTween runs at
             // the end.
-            this.pathTween = animal.transform.DOPath(this.creator.getRealPath(), 8, PathType.CatmullRom, PathMode.TopDown2D, 31, null).SetLookAt(0.1f, default(Vector3?), default(Vector3?)).SetEase(Ease.Linear).OnComplete(new DG.Tweening.TweenCallback(this.doneTween));
+            this.pathTween = animal.transform.DOPath(this.creator.getRealPath(), 8, PathType.CatmullRom, PathMode.TopDown2D, 31, null).SetLookAt(0.1f, default(Vector3?), default(Vector3?)).SetEase(Ease.Linear).OnComplete(this.doneTween);
         }
         else
         {
