@@ -148,7 +148,7 @@ public class LineDragger : MonoBehaviour
             animal.transform.position = this.creator.startObject.position;
             // 8-second linear CatmullRom path in 2D, facing along its direction; doneTween runs at
             // the end.
-            this.pathTween = animal.transform.DOPath(this.creator.getRealPath(), 8, PathType.CatmullRom, PathMode.TopDown2D, 31, null).SetLookAt(0.1f, default(Vector3?), default(Vector3?)).SetEase(Ease.Linear).OnComplete(this.doneTween);
+            this.pathTween = animal.transform.DOPath(this.creator.getRealPath(), 8, PathType.CatmullRom, PathMode.TopDown2D, 31).SetLookAt(0.1f).SetEase(Ease.Linear).OnComplete(this.doneTween);
         }
         else
         {

@@ -42,7 +42,7 @@ namespace DG.Tweening
         public void Pause() { paused = true; }
 
         // Turns the target toward the point lookAhead further along its way.
-        public Tweener SetLookAt(float lookAhead, Vector3? forwardDirection, Vector3? up)
+        public Tweener SetLookAt(float lookAhead)
         {
             this.lookAhead = lookAhead;
             return this;
@@ -147,7 +147,7 @@ namespace DG.Tweening
         }
 
         // A Catmull-Rom curve from the target's position through the waypoints, at even speed.
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution, Color? gizmoColor)
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution)
         {
             return DOTween.start(target, duration, () => curve(target.position, path, resolution), v => target.position = v);
         }
