@@ -178,7 +178,7 @@ public class DwarfGame : MonoBehaviour {
         }
         curSounds = new List<SoundClip>();
         if(currentLevel == 0) {
-            selectedDwarf = (Dwarf) dwarfs[dwarfRandom.getRandom() - 1];
+            selectedDwarf = dwarfs[dwarfRandom.getRandom() - 1];
             Dwarf.ElementType elementType = (Dwarf.ElementType) (r.getRandom() - 1);
             string eType = elementType.ToString();
             string selectedColor = selectedDwarf.elementColors[elementType].name;
@@ -192,7 +192,7 @@ public class DwarfGame : MonoBehaviour {
             currentPlaylist = sManager.createPlaylist(curSounds);
             currentPlaylist.Play();
         } else {
-            selectedDwarf = (Dwarf) dwarfs[dwarfRandom.getRandom() - 1];
+            selectedDwarf = dwarfs[dwarfRandom.getRandom() - 1];
             Dwarf.ElementType elementType = (Dwarf.ElementType) (r.getRandom() - 1);
             string eType = elementType.ToString();
             string selectedColor = selectedDwarf.elementColors[elementType].name;

@@ -252,7 +252,7 @@ public class MagicLamp : MonoBehaviour {
 
             sManager.Play(clickFXClip);
 
-            GameObject clickObj = (GameObject)Instantiate(clickEffect);
+            GameObject clickObj = Instantiate(clickEffect);
             clickObj.transform.position = target.transform.position;
 
             int tarIndex = 0;
@@ -265,7 +265,7 @@ public class MagicLamp : MonoBehaviour {
             // A tap toggles: the first tap marks the item with a circle and the second tap removes
             // it. circles and allSelected must stay in step, because the check reads allSelected.
             if (circles[tarIndex] == null) {
-                GameObject go = (GameObject)Instantiate(circle);
+                GameObject go = Instantiate(circle);
                 go.transform.position = target.transform.position;
                 circles[tarIndex] = go;
                 allSelected.Add(target);
@@ -375,7 +375,7 @@ public class MagicLamp : MonoBehaviour {
 
     private void effectMaker() {
         sManager.Play(goodFXClip);
-        GameObject efObj = (GameObject)Instantiate(starsEffect);
+        GameObject efObj = Instantiate(starsEffect);
         efObj.transform.position = new Vector3(bagPos.transform.position.x , bagPos.transform.position.y + 1.256f, 0);
     }
 
@@ -443,7 +443,7 @@ public class MagicLamp : MonoBehaviour {
             }
             ArrayUtils.randomizeList(ref frames);
             for (int i = 0; i < lvl2Objects.Length; i++) {
-                lvl2Objects[i].GetComponent<ObjectSequence>().setCurrentChildIndex((int)frames[i]);
+                lvl2Objects[i].GetComponent<ObjectSequence>().setCurrentChildIndex(frames[i]);
                 // The tint is applied after setCurrentChildIndex, because it targets the child
                 // currently shown.
                 lvl2Objects[i].GetComponent<ObjectSequence>().CurrentChild.GetComponentInChildren<_2dxFX_Color>()._Color = allColors[corColorNr];
