@@ -120,7 +120,7 @@ public class BooringLevel : MonoBehaviour
                     if(badClicksList.Contains(target) == false)
                     {
                         badClicksList.Add(target);
-                        Invoke("nextStep", sManager.Play(badFXClip).Sound.Length); ;
+                        Invoke("nextStep", sManager.Play(badFXClip).Sound.Length);
                     }
                     else
                     {

@@ -378,8 +378,8 @@ public class JepuRuning : MonoBehaviour
     private void replayFromBegining()
     {
         Debug.Log("restart");
-        // Respawns at the flag just behind the character; only flags 0-4 are considered, with the
-        // last flag handled by the else branch.
+        // Respawns at the flag just behind the character; each flag but the last is checked
+        // against the next one, and the last flag is handled by the else branch.
         for(int j = 0; j < flags.Length; ++j)
         {
             if (j + 1 < flags.Length)
@@ -399,9 +399,9 @@ public class JepuRuning : MonoBehaviour
                     }
                 }
             }
-            else if (jepu.gameObject.transform.position.x > flags[4].transform.position.x)
+            else if (jepu.gameObject.transform.position.x > flags[j].transform.position.x)
             {
-                jepu.transform.position = new Vector3(flags[4].transform.position.x, -3.17f, 0f);
+                jepu.transform.position = new Vector3(flags[j].transform.position.x, -3.17f, 0f);
                 dead = false;
                 canJump = true;
                 continueTravel();

@@ -85,7 +85,7 @@ public class LineDragger : MonoBehaviour
         animal.gameObject.SetActive(false);
         this.pathTween.Pause();
         badEffectDone();
-        ParticleSystemCleaner cloud = GameObject.Instantiate(badEffectprefab.gameObject, animal.transform.position, new Quaternion()).GetComponent<ParticleSystemCleaner>();
+        GameObject.Instantiate(badEffectprefab.gameObject, animal.transform.position, new Quaternion());
         #endregion
     }
 
