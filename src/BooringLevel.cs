@@ -166,16 +166,16 @@ public class BooringLevel : MonoBehaviour
         cardRandom.getRandom();
         Debug.Log("Asking for:" + cards[0].children[cardRandom.randomRule.getLastBlock() - 1].name);
         soundReplay(null, MouseEventType.CLICK);
-        foreach (ObjectSequence asq in cards)
+        foreach (ObjectSequence card in cards)
         {
             // Card faces are independent draws, so the asked animal may be on none or several
             // cards.
-            asq.setCurrentChildIndex(randomCard.getRandom() - 1);
+            card.setCurrentChildIndex(randomCard.getRandom() - 1);
         }
 
-        foreach(SequenceMouseEvent smt in mouseEventComponents)
+        foreach(SequenceMouseEvent mouseEvent in mouseEventComponents)
         {
-            smt.enabled = true;
+            mouseEvent.enabled = true;
         }
         #endregion
     }
